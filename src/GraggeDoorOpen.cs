@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class GraggeDoorOpen : MonoBehaviour 
+{
+	public GameObject GraggeDoor;
+	float IncreaseTime = 1f;
+	Vector3 doorpos = new Vector3(0f, 0f, 0f);
+
+	void Start () {
+		GraggeDoor = GameObject.FindGameObjectWithTag ("Door");
+	}
+
+	void Update () {
+		// The door moves upward at one unit per second while doorpos.y is at or below -5.
+		if (doorpos.y <= -5f) {
+			doorpos.y += Time.deltaTime * IncreaseTime;
+			GraggeDoor.transform.localPosition = new Vector3 (GraggeDoor.transform.localPosition.x, doorpos.y, GraggeDoor.transform.localPosition.z);
+		} 
+	}
+}

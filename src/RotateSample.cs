@@ -1,0 +1,8 @@
+using UnityEngine;
+public class RotateSample : MonoBehaviour
+{
+	void Start(){
+		// RotateBy amounts are in full turns, so .25 swings a quarter turn and back.
+		iTween.RotateBy(gameObject, iTween.Hash("x", .25, "easeType", "easeInOutBack", "loopType", "pingPong", "delay", .4));
+	}
+}
