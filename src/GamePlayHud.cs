@@ -337,7 +337,8 @@ public class GamePlayHud : MonoBehaviour
 	{
 		levelFailCounter++;
 		// The skip-by-video button is usable only on every second failure. The count starts from
-		// the stored value, but it is not written back in this class.
+		// the stored value and is saved back, so a restart keeps it.
+		PlayerPrefs.SetInt ("LEVELFAILCOUNTER", levelFailCounter);
 		WatchVideoToSkipButton.GetComponent<Button>().interactable = levelFailCounter % 2 == 0 ? true : false;
 		StartCoroutine (ShowDialog ());
 	}

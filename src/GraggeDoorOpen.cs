@@ -11,8 +11,8 @@ public class GraggeDoorOpen : MonoBehaviour
 	}
 
 	void Update () {
-		// The door moves upward at one unit per second while doorpos.y is at or below -5.
-		if (doorpos.y <= -5f) {
+		// The door moves upward at one unit per second until doorpos.y reaches 5.
+		if (doorpos.y < 5f) {
 			doorpos.y += Time.deltaTime * IncreaseTime;
 			GraggeDoor.transform.localPosition = new Vector3 (GraggeDoor.transform.localPosition.x, doorpos.y, GraggeDoor.transform.localPosition.z);
 		} 

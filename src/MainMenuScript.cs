@@ -36,6 +36,8 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
 
     void Awake()
     {
+        // The screens of an earlier load of this scene are gone; the stack starts afresh.
+        BackStack.stack.Clear();
         rateCounter++;
         if (rateCounter % 3 == 0)
         {
@@ -454,7 +456,11 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
 
 
     }
-    System.Action LevelUnlock;
+    System.Action LevelUnlock = () =>
+    {
+        PlayerPrefs.SetInt(Constant.level, PlayerPrefs.GetInt(Constant.level) + 1);
+        Constant.currentLevel++;
+    };
     IEnumerator NotEnoughcoinsCOROUTINE()
     {
         NotEnoughCoins.SetActive(true);

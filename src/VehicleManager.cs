@@ -31,15 +31,14 @@ public class VehicleManager : MonoBehaviour
 
     private void Awake()
     {
-        // Defaults used when nothing is saved. Prices are negative here; callers read them as
-        // stored.
+        // Defaults used when nothing is saved.
         vehicleArray = new VehicleClass.Vehicle[6];
         vehicleArray[0] = new VehicleClass.Vehicle(0, 0, 100);
-        vehicleArray[1] = new VehicleClass.Vehicle(1, -2000, 150);
-        vehicleArray[2] = new VehicleClass.Vehicle(1, -3500, 200);
-        vehicleArray[3] = new VehicleClass.Vehicle(1, -5000, 200);
-        vehicleArray[4] = new VehicleClass.Vehicle(1, -7000, 250);
-        vehicleArray[5] = new VehicleClass.Vehicle(1, -10000, 300);
+        vehicleArray[1] = new VehicleClass.Vehicle(1, 2000, 150);
+        vehicleArray[2] = new VehicleClass.Vehicle(1, 3500, 200);
+        vehicleArray[3] = new VehicleClass.Vehicle(1, 5000, 200);
+        vehicleArray[4] = new VehicleClass.Vehicle(1, 7000, 250);
+        vehicleArray[5] = new VehicleClass.Vehicle(1, 10000, 300);
         // Saved values override defaults per key, e.g. a stored "Health2" replaces 200.
         UpdateVehicleArray();
     }
