@@ -22,15 +22,20 @@ public abstract class Play
 
     protected void Launch() { Engine.Load("Splash"); Do("wait 0.2"); }
 
-    // Starts level n with car 0, as the level button does once the menu has run.
+    // Starts level n, as the level button does once the menu has run, and closes the objective.
     protected void Level(int n, int reached = 1)
+    {
+        Enter(n, reached);
+        Do("wait 2.1", "HUD CloseObjectiveDialog");
+    }
+
+    protected void Enter(int n, int reached = 1)
     {
         PlayerPrefs.SetInt(Constant.level, reached);
         Constant.currentLevel = reached;
         PlayerPrefs.SetInt("SELECTED_LEVEL", n);
         Constant.Selected_Level = n;
         Engine.Load(Constant.GameplayScreen);
-        Do("wait 2.1", "HUD CloseObjectiveDialog");
     }
 
     protected static void Do(params string[] lines) { foreach (string line in lines) Player.Act(line); }
