@@ -196,8 +196,9 @@ public static class Scenes
         GameObject drum = New("Drum", level, tag: "Drum", x: -20);
         Sphere(drum, 1f);
         drum.AddComponent<ProbesDamage>().Explosion = New("DrumExplosion", drum, false);
-        New("FallTrigger", level, y: -30).AddComponent<HitWithDownCollider>();
-        Sphere(level.transform.GetChild(level.transform.childCount - 1).gameObject, 5f, true);
+        GameObject fall = New("FallTrigger", level, y: -30);
+        fall.AddComponent<HitWithDownCollider>();
+        Sphere(fall, 5f, true);
         return Engine.Prefab(level).transform;
     }
 
