@@ -82,6 +82,7 @@ namespace UnityEngine
             doomed.Clear();
             prefs.Clear();
             Physics.touching.Clear();
+            GUILayout.shown.Clear();
             prefsFile = pendingLoad = activeScene = null;
             frame = 0;
             time = realtime = 0;

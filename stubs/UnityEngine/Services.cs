@@ -56,7 +56,7 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        static HashSet<string> shown = new HashSet<string>(), drawn = new HashSet<string>();
+        internal static HashSet<string> shown = new HashSet<string>(), drawn = new HashSet<string>();
 
         // A label is printed when it comes on screen, not again for every frame that redraws it.
         public static void Label(string text)
