@@ -256,8 +256,8 @@ public class GamePlayHud : MonoBehaviour
 			}
 			counter++;
 		}
-		// The refill box spawns only once per empty clip, guarded by bulletBoxVisible. Whatever
-		// refills the clip must reset that flag.
+		// The refill box spawns only once per empty clip, guarded by bulletBoxVisible. BulletBox
+		// resets that flag when it refills the clip.
 		if (bulletCounter < 1 && !bulletBoxVisible) {
 			if (FindObjectOfType<TutorialScript> () && FindObjectOfType<TutorialScript>().firstBulletCatch) {
 				FindObjectOfType<TutorialScript> ().SpawnBullet();
