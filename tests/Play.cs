@@ -43,6 +43,6 @@ public abstract class Play
     protected static bool Shown(string name) => Find(name) != null;
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
     protected static int Pref(string key) => PlayerPrefs.GetInt(key);
-    protected static HealthScript Car(string name = "Player") => GameObject.FindGameObjectWithTag(name).GetComponent<HealthScript>();
+    protected static HealthScript Car() => GameObject.FindGameObjectWithTag("Player").GetComponent<HealthScript>();
     protected bool Printed(string text) => output.ToString().Contains(text);
 }
