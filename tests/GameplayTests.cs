@@ -214,7 +214,7 @@ public class GameplayTests : Play
         Assert.Equal(2, Constant.EnemyTaskLevelBase);
         Do("wait 4.5");
         Assert.Equal(50f, Car().transform.position.x);
-        Do("wait 3");
+        Do("wait 3.5");
         Assert.Equal("0/20", Count);
         Assert.Contains("Collect bullets", Tutorial);
         DriveTo(Hud.BulletBoxes[8].transform.position);
