@@ -14,6 +14,7 @@ public class iTween : MonoBehaviour
     Kind kind;
     bool by, begun;
     float elapsed;
+    LoopType loopType;
     Vector3 from, to;
 
     public static Hashtable Hash(params object[] args)
@@ -62,9 +63,9 @@ public class iTween : MonoBehaviour
             float turn = kind == Kind.Rotate ? 360f : 1f;
             to = by ? from + new Vector3(Arg("x", 0f), Arg("y", 0f), Arg("z", 0f)) * turn
                     : new Vector3(Arg("x", from.x), Arg("y", from.y), Arg("z", from.z));
+            object loop = args["looptype"];
+            loopType = loop is LoopType l ? l : loop == null ? LoopType.none : (LoopType)Enum.Parse(typeof(LoopType), loop.ToString(), true);
         }
-        object loop = args["looptype"];
-        LoopType loopType = loop is LoopType l ? l : loop == null ? LoopType.none : (LoopType)Enum.Parse(typeof(LoopType), loop.ToString(), true);
         if (loopType == LoopType.none && t >= 1f)
         {
             Value = to;

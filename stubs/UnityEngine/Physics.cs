@@ -74,7 +74,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     SphereCollider a = all[i], b = all[j];
-                    if (a.owner == b.owner || Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius) continue;
+                    if (Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius || a.owner == b.owner) continue;
                     if (now.Add((a, b)) && touching.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
                     {
