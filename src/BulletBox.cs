@@ -16,9 +16,12 @@ public class BulletBox : MonoBehaviour
 		hud.bulletCount.GetComponentInChildren<Text> ().text = hud.bulletCounter + "/20";
 		hud.BulletsEmptyButton.SetActive (false);
 		hud.bulletBoxVisible = false;
-		// In the tutorial, collecting the bullets is a task of its own.
-		if (hud.isTutorial)
+		// In the tutorial, collecting the bullets is a task of its own and hands over the ammo UI.
+		if (hud.isTutorial) {
 			Constant.EnemyTaskLevelBase--;
+			hud.bulletCount.SetActive (true);
+			hud.BulletFireButton.SetActive (true);
+		}
 		gameObject.SetActive (false);
 	}
 }

@@ -170,7 +170,7 @@ public class GamePlayHud : MonoBehaviour
 		
 	/// <summary>
 	/// The tutorial forces the night sky whatever the level, and hides the ammo UI until the
-	/// tutorial hands it over.
+	/// bullet pickup (BulletBox) hands it over.
 	/// </summary>
 	void ShowObjective(){
 		if (!isTutorial) {

@@ -219,6 +219,8 @@ public class GameplayTests : Play
         Assert.Contains("Collect bullets", Tutorial);
         DriveTo(Hud.BulletBoxes[8].transform.position);
         Assert.Equal(1, Constant.EnemyTaskLevelBase);
+        Assert.True(Shown("BulletFireButton") && Shown("BulletCount"));
+        Assert.Equal("20/20", Count);
         Do("wait 6");
         Assert.Contains("You got bullets", Tutorial);
         Do("HUD CloseObjectiveDialog", "wait 1.6");
