@@ -489,6 +489,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
 
 			PlayerPrefs.SetInt(Constant.level, 10);
 			PlayerPrefs.Save();
+			Constant.currentLevel = 10;
 			
 			LockedButtonController []locks=FindObjectsOfType<LockedButtonController>();
 			for(int i=0;i<locks.Length;i++)

@@ -170,6 +170,8 @@ public class MenuTests : Play
         Menu.PurchaseSuccessful(sku[1]);
         Assert.Equal(10, Pref(Constant.level));
         Assert.False(Shown("Lock2") || Shown("unlockAllLevels"));
+        Do("Menu NextPage", "wait 0.1");
+        Assert.False(Shown("Lock4"));
         Menu.PurchaseSuccessful(sku[0]);
         Assert.False(Get<Button>("RemoveAds").interactable);
         output.GetStringBuilder().Clear();
