@@ -412,6 +412,7 @@ public class GamePlayHud : MonoBehaviour
 		SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
 		// Nearly zero rather than zero, so time still moves a tiny amount while paused.
 		Time.timeScale = 0.0001f;
+		isClosePauseDialog = true;
 		PauseDialog.SetActive (true);
 		CarControls.SetActive (false);
 		Map.SetActive (false);
@@ -425,6 +426,7 @@ public class GamePlayHud : MonoBehaviour
 		Map.SetActive (true);
 		CarControls.SetActive (true);
 		Time.timeScale = 1f;
+		isClosePauseDialog = false;
 		PauseDialog.SetActive (false);
 	}
 

@@ -160,7 +160,11 @@ public class GameplayTests : Play
         Assert.True(Time.timeScale < 0.001f);
         Do("key Escape");
         Assert.False(Shown("PauseDialog"));
-        Do("HUD OnPausePressed", "HUD OnResumePressed");
+        Do("HUD OnPausePressed", "key Escape");
+        Assert.False(Shown("PauseDialog"));
+        Do("key Escape", "HUD OnResumePressed", "key Escape");
+        Assert.True(Shown("PauseDialog"));
+        Do("HUD OnResumePressed");
         Assert.Equal(1f, Time.timeScale);
         Do("HUD FireBullets true", "wait 1", "HUD OnRestartPressed", "wait 0.1");
         Assert.Equal("20/20", Count);
