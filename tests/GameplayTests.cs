@@ -124,6 +124,7 @@ public class GameplayTests : Play
         Assert.False(Shown("LevelFail"));
         Do("wait 4");
         Assert.True(Shown("LevelFail"));
+        Assert.Equal(0f, Hud.HealthBar.GetComponent<Image>().fillAmount);
         Assert.False(Get<Button>("WatchVideoToSkipButton").interactable);
         Do("HUD OnRestartPressed", "wait 2.1", "HUD CloseObjectiveDialog");
         DriveTo(new Vector3(0, -30, 0));
