@@ -274,7 +274,6 @@ public class GamePlayHud : MonoBehaviour
 		if (Input.GetKeyDown (KeyCode.Escape) && isCloseObjective) {
 			if (!isClosePauseDialog) {
 				OnPausePressed ();
-				isClosePauseDialog = true;
 			} else {
 				isClosePauseDialog = false;
 				Time.timeScale = 1f;
