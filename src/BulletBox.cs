@@ -13,7 +13,7 @@ public class BulletBox : MonoBehaviour
 			return;
 		GamePlayHud hud = FindObjectOfType<GamePlayHud> ();
 		hud.bulletCounter = 20;
-		hud.bulletCount.GetComponentInChildren<Text> ().text = hud.bulletCounter + "/20";
+		hud.bulletCount.GetComponentInChildren<Text> (true).text = hud.bulletCounter + "/20";
 		hud.BulletsEmptyButton.SetActive (false);
 		hud.bulletBoxVisible = false;
 		// In the tutorial, collecting the bullets is a task of its own and hands over the ammo UI.

@@ -109,7 +109,7 @@ public class LevelBaseTask : MonoBehaviour
         FindObjectOfType<TutorialScript>().CatchBulletsDialog();
         gameplay.bulletCounter = 0;
         gameplay.FireBullets(true);
-        gameplay.bulletCount.GetComponentInChildren<UnityEngine.UI.Text>().text = gameplay.bulletCounter + "/20";
+        gameplay.bulletCount.GetComponentInChildren<UnityEngine.UI.Text>(true).text = gameplay.bulletCounter + "/20";
         yield return new WaitForSeconds(.5f);
         StartCoroutine(RigidBodyBusiness());
 

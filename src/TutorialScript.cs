@@ -50,9 +50,9 @@ public class TutorialScript : MonoBehaviour
         // whenever this is enabled.
         Map = FindObjectOfType<GamePlayHud>().Map;
         ObjectiveDialog = FindObjectOfType<GamePlayHud>().TutorialObjectiveDialog;
-        ObjectiveText = ObjectiveDialog.GetComponentInChildren<Text>();
+        ObjectiveText = ObjectiveDialog.GetComponentInChildren<Text>(true);
         BulletSpawnPos = FindObjectOfType<GamePlayHud>().BulletBoxes[8].gameObject;
-        OkButton = ObjectiveDialog.GetComponentInChildren<Button>().gameObject;
+        OkButton = ObjectiveDialog.GetComponentInChildren<Button>(true).gameObject;
 
         PlayerCar = GameObject.FindGameObjectWithTag("Player").transform;
 

@@ -7,8 +7,8 @@ using Xunit;
 public class GameplayTests : Play
 {
     GamePlayHud Hud => Object.FindObjectOfType<GamePlayHud>();
-    string Count => Hud.bulletCount.GetComponentInChildren<Text>().text;
-    string Tutorial => Hud.TutorialObjectiveDialog.GetComponentInChildren<Text>().text;
+    string Count => Hud.bulletCount.GetComponentInChildren<Text>(true).text;
+    string Tutorial => Hud.TutorialObjectiveDialog.GetComponentInChildren<Text>(true).text;
     static GameObject Box => Engine.Objects.SingleOrDefault(g => g.GetComponent<BulletBox>());
 
     static void DriveTo(Vector3 to)
@@ -210,7 +210,7 @@ public class GameplayTests : Play
     {
         Enter(0);
         Do("wait 2.1");
-        Assert.False(Hud.TutorialObjectiveDialog.GetComponentInChildren<Button>().gameObject.activeSelf);
+        Assert.False(Hud.TutorialObjectiveDialog.GetComponentInChildren<Button>(true).gameObject.activeSelf);
         Do("wait 2.4");
         Assert.Equal("\n\nHit the car in front of you to destroy it.", Tutorial);
         Assert.True(Shown("OK"));

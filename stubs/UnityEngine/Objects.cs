@@ -86,11 +86,12 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => c).OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>()
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
+            if (!includeInactive && !activeInHierarchy) return default;
             T found = GetComponent<T>();
             foreach (Transform child in transform.children)
-                if (found == null) found = child.gameObject.GetComponentInChildren<T>();
+                if (found == null) found = child.gameObject.GetComponentInChildren<T>(includeInactive);
             return found;
         }
 
@@ -115,7 +116,7 @@ namespace UnityEngine
         internal virtual void OnCloned() { }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public bool CompareTag(string value) => gameObject.CompareTag(value);
     }
