@@ -242,7 +242,7 @@ public class GamePlayHud : MonoBehaviour
 						miniGun [i].FireBullet (true);
 						StartCoroutine (StopFiring (miniGun [i]));
 					}
-					bulletCount.GetComponentInChildren<Text> ().text = bulletCounter + "/20";
+					bulletCount.GetComponentInChildren<Text> (true).text = bulletCounter + "/20";
 				}
 			} 
 			if (bulletCounter == 0) {

@@ -44,11 +44,10 @@ public class GameplayTests : Play
         Do("HUD FireBullets true");
         Assert.True(Find("Tracer").GetComponent<ParticleSystem>().emission.enabled);
         Assert.True(Get<AudioSource>("MiniGun").isPlaying && Get<MeshRenderer>("Flash").enabled);
-        Do("wait 0.4");
+        Do("wait 0.2333", "HUD OnPausePressed", "wait 1", "HUD OnResumePressed", "wait 1");
         Assert.Equal("18/20", Count);
+        Assert.Equal(18, Hud.bulletCounter);
         Assert.True(Get<HealthScript>("Enemy0a").currentHealth < 20f);
-        Do("HUD OnPausePressed", "wait 1", "HUD OnResumePressed", "wait 1");
-        Assert.Equal("18/20", Count);
         Do("HUD FireBullets true", "wait 5");
         Assert.Equal("0/20", Count);
         Assert.True(Shown("BulletsEmpty"));
