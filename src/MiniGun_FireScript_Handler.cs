@@ -83,9 +83,6 @@ public class MiniGun_FireScript_Handler : MonoBehaviour
     }
     private void fireBarrel_Rotation()
     {
-        miniGun_FrontSideRotator.transform.Rotate(miniGun_FrontSideRotator.transform.rotation.x,
-                                                                miniGun_FrontSideRotator.transform.rotation.y,
-                                                                miniGun_FrontSideRotator.transform.rotation.z +
-                                                                 Time.deltaTime * barrelRotationSpeed);
+        miniGun_FrontSideRotator.transform.Rotate(0f, 0f, Time.deltaTime * barrelRotationSpeed);
     }
 }

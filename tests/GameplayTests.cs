@@ -48,8 +48,11 @@ public class GameplayTests : Play
         Assert.Equal("18/20", Count);
         Assert.Equal(18, Hud.bulletCounter);
         Assert.True(Get<HealthScript>("Enemy0a").currentHealth < 20f);
+        Car().transform.rotation = Quaternion.Euler(0f, 90f, 0f);
         Do("HUD FireBullets true", "wait 5");
         Assert.Equal("0/20", Count);
+        Quaternion barrel = Find("Barrel").transform.localRotation;
+        Assert.True(barrel.x == 0f && barrel.y == 0f && barrel.z != 0f);
         Assert.True(Shown("BulletsEmpty"));
         Assert.NotNull(Box);
         Do("HUD FireEmptyBullets");
