@@ -28,6 +28,7 @@ public class LockedButtonController : MonoBehaviour
             FindObjectOfType<MainMenuScript>().DisableRewardedVideo();
 
             
+			ConsoliAds.onRewardedVideoAdCompletedEvent -= RewardUnlockLevel;
 			ConsoliAds.onRewardedVideoAdCompletedEvent += RewardUnlockLevel;
             
             ConsoliGSSUtills.showRewardedVideo();
