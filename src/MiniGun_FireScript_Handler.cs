@@ -55,6 +55,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour
         {
             gunStartFiring = false;
         }
+        stopping = !par;
       if  (Physics.Linecast(transform.position, transform.GetChild(0).position
                         ,
                         out hit) && hit.transform.CompareTag("Enemy"))
