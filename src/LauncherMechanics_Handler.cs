@@ -25,6 +25,7 @@ public class LauncherMechanics_Handler : MonoBehaviour {
 
     IEnumerator FillFiller() {
         Color temp = launcherButton.transform.GetChild(0).GetComponent<Image>().color;
+        temp.a = 1f;
         while (launcherButton.transform.GetChild(1).GetComponent<Image>().fillAmount < 1f)
         {
             // The cooldown fill rises 0.1 per second, so a full recharge takes about 10 seconds.
