@@ -53,6 +53,7 @@ public class GamePlayHud : MonoBehaviour
 
 	private bool shouldFire;
 	private int counter;
+	private Coroutine aiStopFiring;
 	private static int rateCounter;
 	/// <summary>
 	/// Remembers which reward button started the video: 0 unlocks the next level, 1 respawns the
@@ -165,7 +166,9 @@ public class GamePlayHud : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.25f);
 		guns.FireBullet (false);
-		StartCoroutine(AIStopFiring());
+		if (aiStopFiring != null)
+			StopCoroutine (aiStopFiring);
+		aiStopFiring = StartCoroutine(AIStopFiring());
 	}
 		
 	/// <summary>

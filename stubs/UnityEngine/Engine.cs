@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        class Routine
+        internal class Routine
         {
             public MonoBehaviour owner;
             public IEnumerator body;
@@ -200,7 +200,7 @@ namespace UnityEngine
             var r = new Routine { owner = owner, body = body };
             routines.Add(r);
             Step(r);
-            return new Coroutine();
+            return new Coroutine { routine = r };
         }
 
         static void Step(Routine r)
@@ -265,7 +265,7 @@ namespace UnityEngine
         }
     }
 
-    public class Coroutine { }
+    public class Coroutine { internal Engine.Routine routine; }
 
     public class YieldInstruction { }
 
