@@ -27,7 +27,7 @@ public class LevelBaseTask : MonoBehaviour
 			Constant.EnemyTaskLevelBase = WaveTask [index];
 			MainCamera = GameObject.FindGameObjectWithTag ("MainCamera");
 			canvas = GameObject.FindGameObjectWithTag ("Menu");
-        this.SoundManager = ((SoundManager)FindObjectOfType(typeof(SoundManager)));
+        this.SoundManager = FindObjectOfType<SoundManager>();
         gameplay = FindObjectOfType<GamePlayHud>();
 	}
     bool isLevelComplete;

@@ -237,7 +237,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     {
         showAds();
         ConsoliGSSUtills.logScreen("Main Menu");
-        this.SoundManager = ((SoundManager)FindObjectOfType(typeof(SoundManager)));
+        this.SoundManager = FindObjectOfType<SoundManager>();
         UpdateCoins();
         if (!Constant.GetMusicStatus())
             MenuMusic.GetComponent<AudioSource>().Play();

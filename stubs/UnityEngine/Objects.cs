@@ -38,9 +38,6 @@ namespace UnityEngine
             Engine.Objects.SelectMany(g => g.components).OfType<T>().Where(c => c).ToArray();
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
-        public static Object FindObjectOfType(Type type) =>
-            Engine.Objects.SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c) && c);
     }
 
     public sealed class GameObject : Object
