@@ -134,7 +134,7 @@ public class LevelBaseTask : MonoBehaviour
 		GarageCamera.SetActive (true);
         CarAnimation[index-1].SetActive(true);
 		GarageCameraAnimation.Play("GarageAnimationLevel4");
-		this.SoundManager.PlaySound(0x2c);
+		this.SoundManager.PlaySound(44);
 		StartCoroutine(HidegarageAnimation());
 
 

@@ -8,7 +8,7 @@ public class LevelButtonController : MonoBehaviour
 
     public void OnPlayPressed()
     {
-        GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundManager>().PlaySound(0);
+        GameObject.FindGameObjectWithTag("Sound").GetComponent<SoundManager>().PlaySound(SoundConstants.BUTTON_SOUND);
 
         PlayerPrefs.SetInt("SELECTED_LEVEL", level);
         Constant.Selected_Level = level;

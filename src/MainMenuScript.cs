@@ -118,7 +118,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     #region Pagination support
     public void PreviousPage()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(false);
         pageVisible--;
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(true);
@@ -128,7 +128,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
 
     public void NextPage()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(false);
         pageVisible++;
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(true);
@@ -160,7 +160,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     }
     public void onUnlockCarPressed()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         if (VehicleManager.vehicleArray[localCarIndex].Price <= PlayerPrefs.GetInt(Constant.PlayerCoins))
         {
 
@@ -176,8 +176,8 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     }
     public void OnUnloackCarDialogPressed()
     {
-        this.SoundManager.PlaySound(0);
-        this.SoundManager.PlaySound(0x2b);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
+        this.SoundManager.PlaySound(SoundConstants.GARAGE_BUTTON_CLICK_SOUND);
         VehicleManager.Unlockcar(0, localCarIndex );
         ShowDownHud(localCarIndex);
         PlayerPrefs.SetInt(Constant.PlayerCoins, PlayerPrefs.GetInt(Constant.PlayerCoins) - VehicleManager.vehicleArray[localCarIndex].Price);
@@ -188,7 +188,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
 
     public void NextCarshowPressed(int Count)
     {
-		this.SoundManager.PlaySound (0);
+		this.SoundManager.PlaySound (SoundConstants.BUTTON_SOUND);
         PreButton.SetActive(true);
 		if(localCarIndex >4)
 		{
@@ -209,7 +209,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     public void PreviousCarshowPressed(int Count)
     {
 
-		this.SoundManager.PlaySound (0);
+		this.SoundManager.PlaySound (SoundConstants.BUTTON_SOUND);
 		if (localCarIndex <= 0) {
 						return;
 				}
@@ -283,7 +283,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
 
     public void Play()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         backButton.SetActive(true);
         BackStack.stack.Push(CarSelectionScreen);
         carSHowWithPosition();
@@ -293,7 +293,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     }
     public void OnNextPressed()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         PlayerPrefs.SetInt("VehicleSelected", localCarIndex);
         BackStack.stack.Push(Episode);
         CarSelectionScreen.SetActive(false);
@@ -313,7 +313,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     }
     public void OnBackPressed()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         if (Constant.Isnext)
         {
             Constant.Isnext = false;
@@ -334,14 +334,14 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     }
     #endregion backstack support
     public void OnSoundPressed()
-    {  this.SoundManager.PlaySound(0);
+    {  this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         if (!Constant.GetSoundStatus())
         {
             SoundOff.SetActive(true);
             SoundON.SetActive(false);
             Constant.SetSoundStatus(true);
-            this.SoundManager.PlaySound(0xB);
-            this.SoundManager.PlaySound(0x25);
+            this.SoundManager.PlaySound(11);
+            this.SoundManager.PlaySound(37);
         }
         else
         {
@@ -375,7 +375,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
         ConsoliGSSUtills.logScreen("Rate US MM:YES");
 
         rateUs.SetActive(false);
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         play.SetActive(true);
         
 		Application.OpenURL(ConsoliAds.Instance.RateUsURL());
@@ -385,20 +385,20 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     public void RateUsLater()
     {
         ConsoliGSSUtills.logScreen("Rate US MM:NO");
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         play.SetActive(true);
         rateUs.SetActive(false);
     }
     public void OnRemoveAdsPressed()
     {
         ConsoliGSSUtills.logScreen("Remove Ads Clicked");
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         GSSInAppPurchases.PurchaseItem(
             GSSInAppPurchases.instance.SKUS[0].ID, this);
     }
     public void OnSettingPresssed()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         Setting.SetActive(true);
         if (!Constant.GetSoundStatus())
         {
@@ -427,7 +427,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     public void MoregamesPressed()
     {
         ConsoliGSSUtills.logScreen("More Games Clicked");
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         Application.OpenURL(ConsoliAds.Instance.MoreFunURL());
 
     }
@@ -438,13 +438,13 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     }
     public void OnSettingBackPressed()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         Setting.SetActive(false);
 
     }
     public void UnlockNextLevel()
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         if (Constant.NextLevelUnlockValue <= PlayerPrefs.GetInt(Constant.PlayerCoins))
         {
             PlayerPrefs.SetInt(Constant.PlayerCoins, PlayerPrefs.GetInt(Constant.PlayerCoins) - Constant.NextLevelUnlockValue);
@@ -470,7 +470,7 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
     #region InApp Purchases
     public void buyItem(int inappID)
     {
-        this.SoundManager.PlaySound(0);
+        this.SoundManager.PlaySound(SoundConstants.BUTTON_SOUND);
         GSSInAppPurchases.PurchaseItem(GSSInAppPurchases.instance.SKUS[inappID].ID, this);
     }
 
