@@ -66,7 +66,7 @@ public class GamePlayHud : MonoBehaviour
 		SelectedLevel = Constant.Selected_Level;
 		CurrentWeather();
 		// Stored level 0 means the tutorial; missing data also counts as the tutorial.
-		isTutorial = PlayerPrefs.GetInt("SELECTED_LEVEL", 0) == 0 ? true : false;
+		isTutorial = PlayerPrefs.GetInt("SELECTED_LEVEL", 0) == 0;
 		bulletCounter = 20;
 		// Must match the 20 set just above, or the counter text will be wrong until the first
 		// shot.
@@ -341,7 +341,7 @@ public class GamePlayHud : MonoBehaviour
 		// The skip-by-video button is usable only on every second failure. The count starts from
 		// the stored value and is saved back, so a restart keeps it.
 		PlayerPrefs.SetInt ("LEVELFAILCOUNTER", levelFailCounter);
-		WatchVideoToSkipButton.GetComponent<Button>().interactable = levelFailCounter % 2 == 0 ? true : false;
+		WatchVideoToSkipButton.GetComponent<Button>().interactable = levelFailCounter % 2 == 0;
 		StartCoroutine (ShowDialog ());
 	}
 

@@ -25,7 +25,7 @@ public class HealthScript : MonoBehaviour
 		currentHealth = startingHealth;
 		if (SceneManager.GetActiveScene ().name.Equals (Constant.GameplayScreen))
 			Menu = FindObjectOfType<GamePlayHud> ();
-		tutorial = PlayerPrefs.GetInt("SELECTED_LEVEL", 0) == 0 ? true : false;
+		tutorial = PlayerPrefs.GetInt("SELECTED_LEVEL", 0) == 0;
 	}
 
 	public void Damage( float damage )

@@ -122,8 +122,8 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(false);
         pageVisible--;
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(true);
-        PrePageButton.SetActive(pageVisible == 0 ? false : true);
-        NextPageButton.SetActive(pageVisible == 5 ? false : true);
+        PrePageButton.SetActive(pageVisible != 0);
+        NextPageButton.SetActive(pageVisible != 5);
     }
 
     public void NextPage()
@@ -132,8 +132,8 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(false);
         pageVisible++;
         PageObj.transform.GetChild(pageVisible).gameObject.SetActive(true);
-        PrePageButton.SetActive(pageVisible == 0 ? false : true);
-        NextPageButton.SetActive(pageVisible == 5 ? false : true);
+        PrePageButton.SetActive(pageVisible != 0);
+        NextPageButton.SetActive(pageVisible != 5);
     }
     #endregion Pagination support
 
@@ -277,8 +277,8 @@ public class MainMenuScript : MonoBehaviour, IGSSInAppPurchases
         {
             ConsoliGSSUtills.showExitAd();
         }
-        PreButton.SetActive(localCarIndex == 0 ? false : true);
-        PrePageButton.SetActive(pageVisible == 0 ? false : true);
+        PreButton.SetActive(localCarIndex != 0);
+        PrePageButton.SetActive(pageVisible != 0);
     }
 
     public void Play()
