@@ -14,7 +14,6 @@ public class MiniGun_FireScript_Handler : MonoBehaviour
     void Start()
     {
         pst = bulletTracer.GetComponent<ParticleSystem>();
-        ParticleSystem.EmissionModule em = pst.emission;
     }
 
     void LateUpdate()

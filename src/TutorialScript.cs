@@ -83,14 +83,13 @@ public class TutorialScript : MonoBehaviour
         int i = 0;
         OkButton.SetActive(false);
         ObjectiveText.text = string.Empty;
-        char[] textArray = textTo.ToCharArray();
 
         bool once = false;
         // Adds one character every 0.04 s, so a 45-character message takes about 1.8 s.
         while (i < textTo.Length)
         {
             yield return new WaitForSeconds(0.04f);
-            ObjectiveText.text += textArray[i];
+            ObjectiveText.text += textTo[i];
             i++;
             // The OK button shows once just over a third of the text is out; for 45 characters
             // that is after the 16th.
