@@ -17,7 +17,7 @@ public class HealthScript : MonoBehaviour
 	private GamePlayHud Menu;
 	public GameObject BackCameraObject;
 	private bool isBackCameraOn;
-	private Vector3 pos;
+	private Vector3 scale;
 	private bool tutorial;
 	public GameObject Arrow1;
 	void Start()
@@ -38,10 +38,10 @@ public class HealthScript : MonoBehaviour
 				currentHealth = -1f;
 				Arrow1.SetActive (false);
 			}
-			pos = HealthBar.transform.localScale;
+			scale = HealthBar.transform.localScale;
 			// The enemy bar scales on z by remaining health. Example: 30 of 100 gives 0.3.
-			pos.z = currentHealth / startingHealth;
-			HealthBar.transform.localScale = pos;
+			scale.z = currentHealth / startingHealth;
+			HealthBar.transform.localScale = scale;
 			// Checking the enabled flag makes the kill count drop only once, since this component
 			// disables itself below.
 			if (currentHealth < 0.0f  && gameObject.GetComponent<HealthScript>().enabled ) {

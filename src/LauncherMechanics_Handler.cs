@@ -24,15 +24,15 @@ public class LauncherMechanics_Handler : MonoBehaviour {
     }
 
     IEnumerator FillFiller() {
-        Color temp = launcherButton.transform.GetChild(0).GetComponent<Image>().color;
-        temp.a = 1f;
+        Color overlayColor = launcherButton.transform.GetChild(0).GetComponent<Image>().color;
+        overlayColor.a = 1f;
         while (launcherButton.transform.GetChild(1).GetComponent<Image>().fillAmount < 1f)
         {
             // The cooldown fill rises 0.1 per second, so a full recharge takes about 10 seconds.
             // The overlay fades at 2 alpha per second, so it clears in about half a second.
             launcherButton.transform.GetChild(1).GetComponent<Image>().fillAmount += 0.1f * Time.deltaTime;
-            temp.a -= 2f * Time.deltaTime;
-            launcherButton.transform.GetChild(0).GetComponent<Image>().color = temp;
+            overlayColor.a -= 2f * Time.deltaTime;
+            launcherButton.transform.GetChild(0).GetComponent<Image>().color = overlayColor;
             yield return null;
         }
     }

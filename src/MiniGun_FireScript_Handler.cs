@@ -44,9 +44,9 @@ public class MiniGun_FireScript_Handler : MonoBehaviour
 
         }
     }
-	public void FireBullet(bool par)
+	public void FireBullet(bool fire)
 	{
-        if (par)
+        if (fire)
         {
             gunStartFiring = true;
         }
@@ -54,7 +54,7 @@ public class MiniGun_FireScript_Handler : MonoBehaviour
         {
             gunStartFiring = false;
         }
-        stopping = !par;
+        stopping = !fire;
       if  (Physics.Linecast(transform.position, transform.GetChild(0).position
                         ,
                         out hit) && hit.transform.CompareTag("Enemy"))
@@ -73,11 +73,11 @@ public class MiniGun_FireScript_Handler : MonoBehaviour
 
       
     }
-    private void playSounds(AudioClip temp)
+    private void playSounds(AudioClip clip)
     {
         if (!GetComponent<AudioSource>().isPlaying)
         {
-            GetComponent<AudioSource>().clip = temp;
+            GetComponent<AudioSource>().clip = clip;
             GetComponent<AudioSource>().Play();
         }
     }

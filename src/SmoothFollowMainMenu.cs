@@ -48,21 +48,21 @@ public class SmoothFollowMainMenu : MonoBehaviour
         {
             return;
         }
-        float y = target[targetIndex].eulerAngles.y;
-        float y2 = target[targetIndex].position.y + this.height;
-        float y3 = base.transform.eulerAngles.y;
-        float y4 = base.transform.position.y;
+        float wantedRotationAngle = target[targetIndex].eulerAngles.y;
+        float wantedHeight = target[targetIndex].position.y + this.height;
+        float currentRotationAngle = transform.eulerAngles.y;
+        float currentHeight = transform.position.y;
         // Damping times deltaTime gives a frame-rate-scaled ease: at 3 and 60 fps each frame
         // covers 5% of the remaining angle.
-        y3 = Mathf.LerpAngle(y3, y, this.rotationDamping * Time.deltaTime);
-        y4 = Mathf.Lerp(y4, y2, this.heightDamping * Time.deltaTime);
-        Quaternion quaternion = Quaternion.Euler(0f, y3, 0f);
-        base.transform.position = target[targetIndex].position;
+        currentRotationAngle = Mathf.LerpAngle(currentRotationAngle, wantedRotationAngle, this.rotationDamping * Time.deltaTime);
+        currentHeight = Mathf.Lerp(currentHeight, wantedHeight, this.heightDamping * Time.deltaTime);
+        Quaternion currentRotation = Quaternion.Euler(0f, currentRotationAngle, 0f);
+        transform.position = target[targetIndex].position;
         // Offsets behind the target along the damped yaw only, so the camera never tilts with
         // target pitch or roll.
-        base.transform.position -= quaternion * Vector3.forward * this.distance;
-        base.transform.position = new Vector3(base.transform.position.x, y4, base.transform.position.z);
-        base.transform.LookAt(target[targetIndex]);
+        transform.position -= currentRotation * Vector3.forward * this.distance;
+        transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
+        transform.LookAt(target[targetIndex]);
     }
 
     /// <summary>
