@@ -18,7 +18,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J14_entering_a_level_sets_car_sky_objective_bullets_music_and_wave()
+    public void entering_a_level_sets_car_sky_objective_bullets_music_and_wave()
     {
         PlayerPrefs.SetInt("VehicleSelected", 2);
         Enter(2);
@@ -38,7 +38,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J15_minigun_fires_volleys_that_hurt_the_enemy_in_line_until_the_clip_is_empty()
+    public void minigun_fires_volleys_that_hurt_the_enemy_in_line_until_the_clip_is_empty()
     {
         Level(1);
         Do("HUD FireBullets true");
@@ -60,7 +60,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J16_reaching_the_bullet_box_refills_the_clip()
+    public void reaching_the_bullet_box_refills_the_clip()
     {
         Level(1);
         Do("HUD FireBullets true", "wait 5.5");
@@ -73,7 +73,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J17_rocket_launcher_cools_down_and_its_rocket_and_blast_hit_the_target()
+    public void rocket_launcher_cools_down_and_its_rocket_and_blast_hit_the_target()
     {
         Level(1);
         Do("HUD FireRocketLauncher");
@@ -91,7 +91,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J18_a_killed_enemy_counts_stops_wrecks_slows_time_and_goes()
+    public void a_killed_enemy_counts_stops_wrecks_slows_time_and_goes()
     {
         Level(1);
         GameObject enemy = Find("Enemy0a");
@@ -111,7 +111,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J19_player_takes_hits_from_enemies_drums_and_falls_and_fails()
+    public void player_takes_hits_from_enemies_drums_and_falls_and_fails()
     {
         Level(1);
         DriveTo(new Vector3(0, 0, 17));
@@ -134,7 +134,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J20_waves_come_through_the_garage_and_the_last_one_completes_the_level()
+    public void waves_come_through_the_garage_and_the_last_one_completes_the_level()
     {
         Level(2, reached: 2);
         Do("HUD FireRocketLauncher", "wait 1.1");
@@ -155,7 +155,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J21_pause_resume_restart_home_and_next()
+    public void pause_resume_restart_home_and_next()
     {
         Level(1);
         Do("key Escape");
@@ -179,7 +179,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J22_back_mirror_toggles_the_back_camera_map_and_buttons()
+    public void back_mirror_toggles_the_back_camera_map_and_buttons()
     {
         Level(1);
         Do("HUD OnBackCameraPressed");
@@ -191,7 +191,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J23_fail_videos_respawn_the_car_or_unlock_the_next_level()
+    public void fail_videos_respawn_the_car_or_unlock_the_next_level()
     {
         Level(1);
         Car().transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -208,7 +208,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J24_tutorial_runs_from_the_first_hit_to_level_complete()
+    public void tutorial_runs_from_the_first_hit_to_level_complete()
     {
         Enter(0);
         Do("wait 2.1");
@@ -239,7 +239,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J25_garage_door_rises_to_five()
+    public void garage_door_rises_to_five()
     {
         Level(2);
         Object.FindObjectOfType<LevelBaseTask>().CarAnimation[0].SetActive(true);
@@ -250,7 +250,7 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void J26_sound_manager_plays_stops_and_stays_silent_when_off()
+    public void sound_manager_plays_stops_and_stays_silent_when_off()
     {
         Level(1);
         SoundManager sound = Get<SoundManager>("SoundManager");

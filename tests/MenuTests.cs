@@ -9,7 +9,7 @@ public class MenuTests : Play
     MainMenuScript Menu => Object.FindObjectOfType<MainMenuScript>();
 
     [Fact]
-    public void J1_launch_saves_a_fresh_install_plays_the_intro_and_opens_the_menu()
+    public void launch_saves_a_fresh_install_plays_the_intro_and_opens_the_menu()
     {
         Engine.Load("Splash");
         Assert.Equal(1, Pref(Constant.level));
@@ -21,7 +21,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J2_menu_shows_coins_music_banner_and_every_third_visit_the_rate_dialog()
+    public void menu_shows_coins_music_banner_and_every_third_visit_the_rate_dialog()
     {
         Launch();
         Assert.Equal("1000", Get<Text>("PlayerCoins").text);
@@ -44,7 +44,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J3_settings_switch_sound_and_music_off_and_on()
+    public void settings_switch_sound_and_music_off_and_on()
     {
         Launch();
         Do("Menu OnSettingPresssed");
@@ -62,7 +62,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J4_garage_steps_through_cars_and_buys_a_locked_one()
+    public void garage_steps_through_cars_and_buys_a_locked_one()
     {
         Launch();
         Do("Menu Play");
@@ -88,7 +88,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J5_level_selection_pages_pulses_the_next_lock_and_plays_a_level()
+    public void level_selection_pages_pulses_the_next_lock_and_plays_a_level()
     {
         Launch();
         Do("Menu Play", "Menu OnNextPressed", "Menu NextPage");
@@ -105,7 +105,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J6_a_rewarded_video_unlocks_the_pulsing_level_and_pays_no_coins()
+    public void a_rewarded_video_unlocks_the_pulsing_level_and_pays_no_coins()
     {
         Launch();
         Do("Menu Play", "Menu OnNextPressed", "Menu NextPage", "wait 0.1", "Lock2 UnlockLevel");
@@ -117,7 +117,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J7_coins_unlock_the_next_level_only_when_there_are_enough()
+    public void coins_unlock_the_next_level_only_when_there_are_enough()
     {
         Launch();
         Do("Menu Play", "Menu OnNextPressed", "Menu NextPage", "Menu UnlockNextLevel");
@@ -131,7 +131,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J8_back_walks_the_screens_and_closes_the_garage_at_the_first()
+    public void back_walks_the_screens_and_closes_the_garage_at_the_first()
     {
         Launch();
         Do("Menu Play", "Menu OnNextPressed", "Menu OnBackPressed");
@@ -143,7 +143,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J9_menu_videos_pay_coins_or_open_a_bonus_level_above_the_reached_one()
+    public void menu_videos_pay_coins_or_open_a_bonus_level_above_the_reached_one()
     {
         Launch();
         Do("Menu WatchVideoClicked 0");
@@ -154,7 +154,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J10_purchases_answer_unpaid_and_only_a_successful_one_pays()
+    public void purchases_answer_unpaid_and_only_a_successful_one_pays()
     {
         Launch();
         Do("Menu buyItem 7", "Menu OnRemoveAdsPressed");
@@ -180,7 +180,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J11_about_privacy_more_games_and_coin_packs()
+    public void about_privacy_more_games_and_coin_packs()
     {
         Launch();
         Do("Menu AboutClicked");
@@ -194,7 +194,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J12_menu_camera_trails_each_target_in_turn_and_the_prop_spins()
+    public void menu_camera_trails_each_target_in_turn_and_the_prop_spins()
     {
         Launch();
         Do("wait 4.5");
@@ -207,7 +207,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void J13_itween_samples_move_and_swing_there_and_back_and_link_their_site()
+    public void itween_samples_move_and_swing_there_and_back_and_link_their_site()
     {
         Launch();
         Assert.True(Printed("iTween works with C#"));
