@@ -161,15 +161,12 @@ public class SoundManager : MonoBehaviour
 		PlayerPrefs.Save();
 	}
 
-	/// <summary>
-	/// pPitch is written to volume, not pitch, so 0.5 plays the clip at half volume.
-	/// </summary>
-	private IEnumerator PlaySoundWithDelay(AudioSource Sound, AudioClip pSound, float pDelay, bool pLooped, float pPitch)
+	private IEnumerator PlaySoundWithDelay(AudioSource Sound, AudioClip pSound, float pDelay, bool pLooped, float pVolume)
 	{
 		yield return new WaitForSeconds(pDelay);
 		Sound.GetComponent<AudioSource>().clip = pSound;
 		Sound.GetComponent<AudioSource>().loop = pLooped;
-		Sound.GetComponent<AudioSource>().volume = pPitch;
+		Sound.GetComponent<AudioSource>().volume = pVolume;
 		Sound.GetComponent<AudioSource>().Play();
 	}
 }
