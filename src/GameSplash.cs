@@ -8,7 +8,7 @@ public class GameSplash : MonoBehaviour
 
 	void Start () 
 	{
-		AsyncOperation operation = SceneManager.LoadSceneAsync("MainMenu");
+		AsyncOperation operation = SceneManager.LoadSceneAsync(Constant.HomeScreen);
 		operation.allowSceneActivation = false;
 		// A null name skips the movie. An empty string is still passed to the player.
 		if (videoName != null) {
